@@ -1,0 +1,3 @@
+using UnityEngine;
+public enum MegaHandleType		{ Position, Free }
+public enum MegaInterpMethod	{ None, Linear, Bez }

@@ -1,0 +1,62 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Text that can switch between a normal and a grey colour, and also switches the outline colour
+/// when an Outline is present.
+/// </summary>
+public class UIText : Text
+{
+    public struct TextColor
+    {
+        public Color Normal;
+        public Color Gray;
+    }
+
+    /// <summary>
+    /// Must be set, since the default is transparent black.
+    /// </summary>
+    public Color colorGray;
+    /// <summary>
+    /// 常规色
+    /// </summary>
+    public Color colorNormal
+    {
+        // colorNormal is just the current color, so after SetGray(true) it returns the grey
+        // colour; SetGray(false) then keeps it grey.
+        get
+        {
+            return color;
+        }
+        set
+        {
+            color = value;
+        }
+    }
+    private bool _hasOutline = false;
+    public Outline outLine;
+    public TextColor outlineColor;
+    protected override void Awake()
+    {
+        base.Awake();
+        outLine = transform.GetComponent<Outline>();
+        _hasOutline = outLine != null;
+
+        if (_hasOutline)
+        {
+            outlineColor.Normal = outLine.effectColor;
+            // Both outline colours start equal, so grey has no outline change until Gray is set.
+            outlineColor.Gray = outLine.effectColor;
+        }
+    }
+
+    public void SetGray(bool isGray)
+    {
+        color = isGray ? colorGray : colorNormal;
+
+        if (_hasOutline)
+        {
+            outLine.effectColor = isGray ? outlineColor.Gray : outlineColor.Normal;
+        }
+    }
+}
