@@ -289,7 +289,7 @@ public class GameADManager : MonoBehaviour
     /// </summary>
     public void ShowBanner()
     {
-        if (!IncludeAD)
+        if (!IncludeAD || NoAds())
             return;
         if (_bannerCloseCount >= 3)
             return;
@@ -299,8 +299,8 @@ public class GameADManager : MonoBehaviour
         Scheduler.Instance.AddTimer(40, false, HideBanner);
     }
     /// <summary>
-    /// The hide step always schedules the next show, even when it was called because of NoAds. That
-    /// ShowBanner call will still put the banner up, because ShowBanner does not check NoAds.
+    /// The hide step always schedules the next show; for a no-ads player that ShowBanner call does
+    /// nothing, because ShowBanner checks NoAds.
     /// </summary>
     public void HideBanner()
     {

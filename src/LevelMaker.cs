@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Player;
 using Assets.Config;
 using DG;
 using DG.Tweening;
@@ -379,7 +377,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
                     }
 
                     GameObject go2 = GameObject.Instantiate(GameData.Instance.GoldPrefab);
-                    Vector3 tempPos2 = go.transform.position;
+                    tempPos2 = go.transform.position;
                     tempPos2.x = 1.0f;
                     tempPos2.y = gi.Ypos + (this.CoinInterval * m);
                     go2.transform.position = tempPos2;

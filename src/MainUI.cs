@@ -53,6 +53,7 @@ public class MainUI : MainUIBase
         l.Add(UINotificationDefine.UIRefreshGainedScore);
         l.Add(UINotificationDefine.UINextLevelEnd);
         l.Add(UINotificationDefine.UIRefreshCoin);
+        l.Add(UINotificationDefine.UICommonOpertionTip);
         return l;
     }
 

@@ -157,12 +157,11 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
     if (msg == AwardAdType.free.ToString()) {
       //Handle the free coin logic
       if (CanGetFreeCoin()) {
-        // The last free coin time is stamped before it is read back. That makes sub close to zero
-        // here, so this branch usually increments the daily count, and the day reset happens in
-        // CanGetFreeCoin.
-        MonoSingleton<PlayerData>.Instance.UpdateLastFreeCoinTime();
+        // The last free coin time is read before it is stamped, so a full day since the last
+        // reward restarts the day's count at 1.
         var now = System.DateTime.Now;
         var last = MonoSingleton<PlayerData>.Instance.GetLastFreeCoinTime();
+        MonoSingleton<PlayerData>.Instance.UpdateLastFreeCoinTime();
         var sub = now.Subtract(last);
         Debug.Log(" sub is " + sub);
         if (sub.Days > 0) {

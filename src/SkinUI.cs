@@ -257,7 +257,7 @@ public class SkinUI : SkinUIBase
                 this.Player_PageView_Content.SetPageTo(i, true); //设置页码
             }
         }
-        // The price text is set once, at initialization.
+        // The price text is set here and refreshed with the buy button's state.
         CoinBuyText.text = MonoSingleton<SkinManager>.Instance.GetBuySkinPrice().ToString();
         this.UpdateCoinBuyBtnState();
     }
@@ -395,6 +395,7 @@ public class SkinUI : SkinUIBase
 
     public void UpdateCoinBuyBtnState()
     {
+        CoinBuyText.text = MonoSingleton<SkinManager>.Instance.GetBuySkinPrice().ToString();
         // The button is interactable when the price is at most the balance. An equal balance
         // counts.
         if (MonoSingleton<SkinManager>.Instance.GetBuySkinPrice() <= MonoSingleton<PlayerData>.Instance.GetCoin())

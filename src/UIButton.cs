@@ -96,6 +96,7 @@ public class UIButton : Button
         {
             return;
         }
+        MonoSingleton<SoundManager>.Instance.PlaySound(_btnSound);
     }
 
     private void AddSoundListener()

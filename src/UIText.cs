@@ -22,23 +22,25 @@ public class UIText : Text
     /// </summary>
     public Color colorNormal
     {
-        // colorNormal is just the current color, so after SetGray(true) it returns the grey
-        // colour; SetGray(false) then keeps it grey.
+        // Kept apart from the current color, so SetGray(false) goes back to it after SetGray(true).
         get
         {
-            return color;
+            return _colorNormal;
         }
         set
         {
+            _colorNormal = value;
             color = value;
         }
     }
+    private Color _colorNormal;
     private bool _hasOutline = false;
     public Outline outLine;
     public TextColor outlineColor;
     protected override void Awake()
     {
         base.Awake();
+        _colorNormal = color;
         outLine = transform.GetComponent<Outline>();
         _hasOutline = outLine != null;
 

@@ -1,0 +1,15 @@
+// Stand-in for the Java class android.net.Uri: a parsed address.
+namespace android.net
+{
+    public sealed class Uri
+    {
+        readonly string text;
+
+        Uri(string text) { this.text = text; }
+
+        public static Uri parse(java.lang.String text) => new Uri(text.ToString());
+        public static Uri parse(string text) => new Uri(text);
+
+        public override string ToString() => text;
+    }
+}
