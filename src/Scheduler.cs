@@ -69,14 +69,7 @@ public class Scheduler : Singleton<Scheduler>
                 timer.Removed = true;
                 timers.Remove(timer);
             }
-            try
-            {
-                timer.Callback();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("timer " + timer.Callback.Method.Name + " failed: " + e);
-            }
+            timer.Callback();
         }
     }
 }

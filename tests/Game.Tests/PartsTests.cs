@@ -27,6 +27,11 @@ public class PartsTests
 
     static int Count(string output, string line) => output.Split('\n').Count(l => l.Trim() == line);
 
+    static Transform[] Clones() =>
+        Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.name.EndsWith("(Clone)")).ToArray();
+
+    static float[] Sections() => Clones().Select(t => t.position.y).OrderBy(y => y).ToArray();
+
     [Fact]
     public void LoadLevelBuildsItsMarkersAndDropsThePreviousLevel()
     {
@@ -48,11 +53,6 @@ public class PartsTests
         Assert.Empty(Clones());
         Assert.Null(b.GetCurrentLevelStart());
     }
-
-    static Transform[] Clones() =>
-        Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.name.EndsWith("(Clone)")).ToArray();
-
-    static float[] Sections() => Clones().Select(t => t.position.y).OrderBy(y => y).ToArray();
 
     [Fact]
     public void EndlessModeStacksSectionsFromTheStartAndBuildsMoreAsTheBallClimbs()
