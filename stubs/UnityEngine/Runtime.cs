@@ -13,9 +13,6 @@ namespace UnityEngine
     {
         public static float time => (float)EngineHost.time;
         public static float deltaTime => EngineHost.FrameTime;
-        public static float unscaledTime => (float)EngineHost.realTime;
-        public static float unscaledDeltaTime => EngineHost.FrameTime;
-        public static float realtimeSinceStartup => (float)EngineHost.realTime;
         public static int frameCount => EngineHost.frameCount;
         public static float timeScale = 1f;
     }
@@ -57,7 +54,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
     }
 
@@ -68,17 +64,13 @@ namespace UnityEngine
     {
         internal static string dataDir;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string persistentDataPath => dataDir ?? Path.Combine(AppContext.BaseDirectory, "persistent");
-        public static event Action quitting;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
         public static void Quit()
         {
             EngineHost.QuitRequested = true;
-            quitting?.Invoke();
         }
     }
 
@@ -93,7 +85,6 @@ namespace UnityEngine
         static int level = 1;
         public static string[] names => new[] { "Low", "High" };
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
-        public static int GetQualityLevel() => level;
     }
 
     /// <summary>Key-value store kept in a JSON file under Application.persistentDataPath, written on every change.</summary>
@@ -130,9 +121,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Debug
@@ -140,12 +128,9 @@ namespace UnityEngine
         static void Write(string prefix, object message) => Console.WriteLine(prefix + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", " | "));
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-        public static void LogException(Exception e) => Write("Error: ", e);
     }
 
     public interface ISerializationCallbackReceiver
@@ -209,13 +194,10 @@ namespace UnityEngine
             names.Add(layerName);
             return names.Count - 1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
