@@ -12,9 +12,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1) => states[layer < 0 ? 0 : layer] = stateName;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo(states.TryGetValue(layerIndex, out string s) ? s : "");
     }

@@ -99,7 +99,6 @@ namespace UnityEngine.UI
         readonly List<int> indices = new List<int>();
 
         public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
         internal List<UIVertex> vertices => verts;
 
         public void Clear() { verts.Clear(); indices.Clear(); }
