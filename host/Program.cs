@@ -14,6 +14,7 @@ public static class Program
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
             if (!Commands.Execute(line)) break;
+        PlayerPrefs.Save();
         return 0;
     }
 }

@@ -37,19 +37,16 @@ namespace UnityEngine
         internal static Type FindClass(string name)
         {
             name = name.Replace('/', '.');
-            lock (classes)
+            if (classes.TryGetValue(name, out var t)) return t;
+            t = Search(name);
+            if (t == null && !sdkLoaded)
             {
-                if (classes.TryGetValue(name, out var t)) return t;
+                sdkLoaded = true;
+                try { Assembly.Load("AndroidSdk"); } catch (Exception) { }
                 t = Search(name);
-                if (t == null && !sdkLoaded)
-                {
-                    sdkLoaded = true;
-                    try { Assembly.Load("AndroidSdk"); } catch (Exception) { }
-                    t = Search(name);
-                }
-                if (t == null) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + name);
-                return classes[name] = t;
             }
+            if (t == null) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + name);
+            return classes[name] = t;
         }
 
         static Type Search(string name)

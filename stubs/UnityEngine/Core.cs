@@ -52,18 +52,10 @@ namespace UnityEngine
             }
         }
 
-        public static Object Instantiate(Object original) => Instantiate(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, false, default, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Cloner.Clone(original, null, false, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-            => Cloner.Clone(original, parent, false, true, position, rotation);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-            => Cloner.Clone(original, parent, instantiateInWorldSpace, false, default, default);
+            => Cloner.Clone(original, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Instantiate((Object)original, position, rotation);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -125,29 +117,16 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name.StartsWith("/"))
-            {
-                var parts = name.Substring(1).Split(new[] { '/' }, 2);
-                foreach (var go in EngineHost.objects.ToArray())
-                    if (go.transform.m_Parent == null && go.name == parts[0] && go.activeInHierarchy && !go.pendingDestroy)
-                    {
-                        if (parts.Length == 1) return go;
-                        var t = go.transform.Find(parts[1]);
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            if (name.Contains("/"))
-            {
-                foreach (var go in EngineHost.objects.ToArray())
-                    if (go.transform.m_Parent == null && go.activeInHierarchy)
-                    {
-                        var t = go.transform.Find(name);
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            return EngineHost.objects.FirstOrDefault(g => g.name == name && !g.pendingDestroy && g.activeInHierarchy);
+            // "/Root/child/path" starts at a root object; a plain name is any object of that name.
+            bool rooted = name.StartsWith("/");
+            var parts = rooted ? name.Substring(1).Split(new[] { '/' }, 2) : new[] { name };
+            foreach (var go in EngineHost.objects)
+                if (go.name == parts[0] && (!rooted || go.transform.m_Parent == null) && !go.dying && go.activeInHierarchy)
+                {
+                    var t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+            return null;
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -135,13 +135,9 @@ namespace UnityEngine
     // What the other side of a contact looks like to the receiver.
     public class Collision
     {
-        internal Collision(Collider other, Rigidbody otherBody, Vector3 relativeVelocity)
-        {
-            collider = other; rigidbody = otherBody; this.relativeVelocity = relativeVelocity;
-        }
+        internal Collision(Collider other, Rigidbody otherBody) { collider = other; rigidbody = otherBody; }
         public Collider collider { get; }
         public Rigidbody rigidbody { get; }
-        public Vector3 relativeVelocity { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -168,15 +164,24 @@ namespace UnityEngine
             Vector3 dir = ray.direction.normalized;
             if (dir.sqrMagnitude < 0.5f) return false;
             bool found = false;
-            foreach (var col in Object.FindObjectsOfType<Collider>())
+            foreach (var e in Live())
             {
-                if (col == null || !col.enabled || !col.gameObject.activeInHierarchy || !col.GetShape(out Shape s)) continue;
-                if (s.Contains(ray.origin) || !s.Ray(ray.origin, dir, out float t, out Vector3 n)) continue;
+                if (e.shape.Contains(ray.origin) || !e.shape.Ray(ray.origin, dir, out float t, out Vector3 n)) continue;
                 if (t > maxDistance || (found && t >= hitInfo.distance)) continue;
-                hitInfo = new RaycastHit { point = ray.origin + dir * t, normal = n, distance = t, collider = col };
+                hitInfo = new RaycastHit { point = ray.origin + dir * t, normal = n, distance = t, collider = e.col };
                 found = true;
             }
             return found;
+        }
+
+        // Enabled colliders on active scene objects (FindObjectsOfType leaves out inactive and destroyed ones).
+        static List<Entry> Live()
+        {
+            var live = new List<Entry>();
+            foreach (var col in Object.FindObjectsOfType<Collider>())
+                if (col.enabled && col.GetShape(out Shape s))
+                    live.Add(new Entry { col = col, body = col.attachedRigidbody, shape = s });
+            return live;
         }
 
         sealed class PairComparer : IEqualityComparer<(Collider, Collider)>
@@ -208,10 +213,7 @@ namespace UnityEngine
                 if (w > 1e-6f) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity) * t.rotation;
             }
 
-            var live = new List<Entry>();
-            foreach (var col in Object.FindObjectsOfType<Collider>())
-                if (col != null && col.enabled && col.gameObject.activeInHierarchy && col.GetShape(out Shape s))
-                    live.Add(new Entry { col = col, body = col.attachedRigidbody, shape = s });
+            var live = Live();
 
             var now = new HashSet<(Collider, Collider)>(new PairComparer());
             var messages = new List<(Entry a, Entry b, string name, bool trigger)>();
@@ -248,14 +250,11 @@ namespace UnityEngine
         static void Send(Entry self, Entry other, string name, bool trigger)
         {
             if (self.col == null || other.col == null) return;
-            object arg = trigger ? other.col
-                : new Collision(other.col, other.body, Velocity(self.body) - Velocity(other.body));
+            object arg = trigger ? other.col : new Collision(other.col, other.body);
             GameObject go = self.col.gameObject;
             if (go.activeInHierarchy) go.SendMessage(name, arg, SendMessageOptions.DontRequireReceiver);
             if (self.body != null && self.body.gameObject != go && self.body.gameObject.activeInHierarchy)
                 self.body.gameObject.SendMessage(name, arg, SendMessageOptions.DontRequireReceiver);
         }
-
-        static Vector3 Velocity(Rigidbody rb) => rb is null ? Vector3.zero : rb.velocity;
     }
 }

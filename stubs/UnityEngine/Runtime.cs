@@ -70,6 +70,7 @@ namespace UnityEngine
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
         public static void Quit()
         {
+            PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
         }
     }
@@ -87,7 +88,7 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
     }
 
-    /// <summary>Key-value store kept in a JSON file under Application.persistentDataPath, written on every change.</summary>
+    /// <summary>Key-value store kept in a JSON file under Application.persistentDataPath, written by Save (and on quit).</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, object> values;
@@ -105,11 +106,7 @@ namespace UnityEngine
                 return values;
             }
         }
-        static void Set(string key, object v)
-        {
-            Values[key] = v;
-            Save();
-        }
+        static void Set(string key, object v) => Values[key] = v;
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

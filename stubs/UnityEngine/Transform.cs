@@ -143,7 +143,7 @@ namespace UnityEngine
     /// <summary>Instantiate's rules: fresh components from their constructors, serialized fields copied, references remapped.</summary>
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool place, Vector3 pos, Quaternion rot)
+        internal static Object Clone(Object original, bool place, Vector3 pos, Quaternion rot)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject
@@ -154,12 +154,6 @@ namespace UnityEngine
             root.m_Name = srcGo.m_Name + "(Clone)";
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
             foreach (var t in root.transform.Tree()) EngineHost.objects.Add(t.gameObject);
-            if (parent != null)
-            {
-                root.transform.m_Parent = parent;
-                parent.children.Add(root.transform);
-                if (worldStays) { root.transform.position = srcGo.transform.m_LocalPosition; }
-            }
             if (place) { root.transform.position = pos; root.transform.rotation = rot; }
             EngineHost.ActivityChanged(root, false);
             return map[original];
@@ -242,8 +236,7 @@ namespace UnityEngine
             }
             var type = v.GetType();
             if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine") return v;
-            var copy = type.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-            if (type.IsValueType) copy = Activator.CreateInstance(type);
+            var copy = type.IsValueType ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(v, copy, map);
             return copy;
         }
