@@ -8,7 +8,6 @@ namespace android.net
         Uri(string text) { this.text = text; }
 
         public static Uri parse(java.lang.String text) => new Uri(text.ToString());
-        public static Uri parse(string text) => new Uri(text);
 
         public override string ToString() => text;
     }

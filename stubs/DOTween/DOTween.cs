@@ -7,9 +7,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InOutQuad, InOutQuart }
+    public enum Ease { OutQuad, InOutQuad, InOutQuart }
 
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo = 1 }
 
     public abstract class Tween
     {
@@ -58,7 +58,6 @@ namespace DG.Tweening
         {
             switch (e)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.InOutQuart: return t < 0.5f ? 8f * t * t * t * t : 1f - 8f * (1f - t) * (1f - t) * (1f - t) * (1f - t);
                 default: return 1f - (1f - t) * (1f - t);

@@ -10,14 +10,14 @@ namespace UnityEngine
         public AndroidJavaException(string message, Exception inner = null) : base(message, inner) { }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         const BindingFlags All = BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance;
         static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>();
         static bool sdkLoaded;
 
         readonly Type type;
-        object instance;
+        readonly object instance;
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -61,7 +61,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Invoke(methodName, args);
         public T Call<T>(string methodName, params object[] args) => Result<T>(Invoke(methodName, args));
-        public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Result<T>(Invoke(methodName, args));
 
         public T GetStatic<T>(string fieldName)
@@ -73,8 +72,6 @@ namespace UnityEngine
                 return Result<T>(Guard(() => p.GetValue(p.GetMethod.IsStatic ? null : Target(fieldName))));
             throw new AndroidJavaException("java.lang.NoSuchFieldError: " + type.FullName + "." + fieldName);
         }
-
-        public void Dispose() { instance = null; }
 
         object Invoke(string name, object[] args)
         {

@@ -25,12 +25,10 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
         public override int GetHashCode() => id;
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj) || obj.pendingDestroy) return;
             obj.pendingDestroy = true;
@@ -67,7 +65,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -84,7 +81,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy
         {
@@ -133,8 +129,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (EngineHost.NeedsRect(type) || type == typeof(RectTransform)) transform.MakeRect();
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;
             var c = (Component)Activator.CreateInstance(type, true);
@@ -148,9 +143,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -168,13 +161,9 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -209,9 +198,6 @@ namespace UnityEngine
             return Coroutines.Start(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
         public void StopCoroutine(string methodName) => Coroutines.Stop(c => c.owner == this && c.method == methodName);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c.owner == this && c.root == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(c => c.owner == this && c == routine);
-        public void StopAllCoroutines() => Coroutines.Stop(c => c.owner == this);
     }
 
     public class YieldInstruction { }
@@ -229,7 +215,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root, current;
+        internal IEnumerator current;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal string method;
         internal bool done;
@@ -244,7 +230,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
         {
-            var c = new Coroutine { owner = owner, root = routine, current = routine, method = method };
+            var c = new Coroutine { owner = owner, current = routine, method = method };
             if (routine == null) { c.done = true; return c; }
             all.Add(c);
             Advance(c);
@@ -310,10 +296,6 @@ namespace UnityEngine
         internal static int frameCount;
         public static event Action Resetting;
         public static bool QuitRequested { get; internal set; }
-        public static int ProcessorFrequency { get; set; } = 2400;
-        public static int SystemMemorySize { get; set; } = 6144;
-        /// <summary>The last exception thrown by a script message and logged, as Unity logs and goes on.</summary>
-        public static Exception LastException { get; private set; }
 
         public static void SetDataPath(string dir) { Application.dataDir = dir; PlayerPrefs.Unload(); }
         public static void SetPointer(Vector3 position, bool pressed) => Input.Stage(position, pressed);
@@ -350,7 +332,6 @@ namespace UnityEngine
             time = realTime = 0;
             frameCount = 0;
             QuitRequested = false;
-            LastException = null;
             Input.Clear();
             PlayerPrefs.Unload();
             Random.Reseed();
@@ -462,7 +443,6 @@ namespace UnityEngine
 
         internal static void Report(Exception e)
         {
-            LastException = e;
             Debug.LogError(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim());
         }
     }

@@ -53,12 +53,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute;
-        public float volume = 1f, pitch = 1f;
+        public float pitch = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; Say(clip); }
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => Say(clip);
         public void PlayOneShot(AudioClip clip, float volumeScale) => Say(clip);
         void Say(AudioClip c) { if (!mute && c != null) Console.WriteLine("Sound: " + c.name); }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float time => (float)EngineHost.time;
         public static float deltaTime => EngineHost.FrameTime;
         public static int frameCount => EngineHost.frameCount;
-        public static float timeScale = 1f;
     }
 
     public enum KeyCode
@@ -57,8 +56,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -77,15 +76,15 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static int processorFrequency => EngineHost.ProcessorFrequency;
-        public static int systemMemorySize => EngineHost.SystemMemorySize;
+        // A high-end phone.
+        public static int processorFrequency => 2400;
+        public static int systemMemorySize => 6144;
     }
 
     public static class QualitySettings
     {
-        static int level = 1;
         public static string[] names => new[] { "Low", "High" };
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     /// <summary>Key-value store kept in a JSON file under Application.persistentDataPath, written by Save (and on quit).</summary>
@@ -116,7 +115,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 
@@ -124,10 +122,8 @@ namespace UnityEngine
     {
         static void Write(string prefix, object message) => Console.WriteLine(prefix + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", " | "));
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
     }
 
     public interface ISerializationCallbackReceiver
@@ -175,7 +171,6 @@ namespace UnityEngine
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
     }
 
@@ -201,8 +196,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
+    public enum CanvasUpdate { PreRender }
 
     public class Selectable : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
     {
@@ -76,11 +76,9 @@ namespace UnityEngine.UI
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
 
-        public int currentVertCount => verts.Count;
         internal List<UIVertex> vertices => verts;
 
         public void Clear() { verts.Clear(); indices.Clear(); }
-        public void AddVert(UIVertex v) => verts.Add(v);
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0) =>
             verts.Add(new UIVertex { position = position, normal = Vector3.back, color = color, uv0 = uv0 });
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }

@@ -21,7 +21,7 @@ public class DeviceTests
         return g.Since();
     }
 
-    // Job 11
+    // Ads through the SDK stand-in
 
     [Fact]
     public void BannerShows40sHides10sAndIdleShowsInterstitial()
@@ -126,7 +126,7 @@ public class DeviceTests
         Assert.False(sdk.IsGotoMarket);
     }
 
-    // Job 12
+    // Vibration through the vibrator plugin stand-in
 
     const string SwitchTo3 = "type MainUI/Debug/levelid 3", SwitchLevel = "click MainUI/Debug/SwitchLevel";
 
@@ -157,7 +157,7 @@ public class DeviceTests
         Assert.DoesNotContain("Vibrate", o);
     }
 
-    // Job 14
+    // Config tables
 
     [Fact]
     public void ConfigTablesLoadFromResources()
@@ -216,7 +216,7 @@ public class DeviceTests
             Assets.Config.ConfigParse.ToIntList, Assets.Config.ConfigParse.ToUintList);
     }
 
-    // Job 15
+    // CommonFunction helpers
 
     [Fact]
     public void ConstStringsAndSpriteNamesFollowTheLanguage()
@@ -271,7 +271,7 @@ public class DeviceTests
         Assert.Matches(new Regex(@"^OpenURL https://\S+/details\?id=com\.demo\.tower\n$"), g.Since());
     }
 
-    // Job 16
+    // Purchases and redemption
 
     [Fact]
     public void UnpaidPlayerAndFailedBuys()
