@@ -96,6 +96,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
         if(levelConfig==null)
         {
             Debug.LogError("No level Find ," + FullPath);
+            return;
         }
         float CurrenYPos = StartY;
         GameObject LastBlock=null;
@@ -530,6 +531,11 @@ public class LevelMaker : MonoSingleton<LevelMaker>
         // The prefab must contain a child named "End". Its height sets the chest, ring and leg
         // sizes.
         Transform endTrans = go.transform.Find("End");
+        // The End height is this level's height; a prefab level has no config type, so nothing in
+        // it breaks up on its own.
+        HeithCache = endTrans.position.y;
+        currentLevelInfo.LevelHeight = HeithCache;
+        currentLevelInfo.LevelType = 0;
         //proccess end
         Vector3 tempPos = GameData.Instance.EndRingRoot.transform.position;
         tempPos.y = endTrans.position.y;

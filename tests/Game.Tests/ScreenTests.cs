@@ -242,6 +242,12 @@ public class ScreenTests
         Assert.Contains("Error: fatal error System.FormatException", s);
         Assert.Contains("SDK startLevel level_3", s);
         Assert.Equal(3, Data.CurrentEnterLv);
+
+        g.Run("type MainUI/Debug/levelid 5", "click MainUI/Debug/SwitchLevel");
+        var info = LevelMaker.Instance.GetCurrentLevelInfo();
+        Assert.Equal((36f, 0, 36), (info.LevelHeight, info.LevelType, LevelMaker.Instance.GetLevelHeight()));
+        LevelMaker.Instance.MakeLevelByConfig("9");
+        Assert.Contains("Error: No level Find ,NewLevels/Config/9", g.Since());
     }
 
     [Fact]
