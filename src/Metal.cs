@@ -67,6 +67,8 @@ public class Metal : MonoBehaviour
     /// </summary>
     void SelfDestruction()
     {
+        isSelfDestroyed = true;
+
         FragBase.SetActive(true);
         WholeBase.SetActive(false);
 

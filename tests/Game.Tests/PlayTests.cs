@@ -218,6 +218,9 @@ public class PlayTests
         Assert.True(At<BaseBlock>(0).FragBase.activeSelf && At<Metal>(4).FragBase.activeSelf && At<TargetBlock>(6).FragBase.activeSelf);
         Assert.False(At<BaseBlock>(9).FragBase.activeSelf);
         Assert.False(All<branch>().First(b => b.transform.position.x > 0).GetComponent<Rigidbody>().isKinematic);
+        var metal = At<Metal>(4);
+        g.Wait(3f);
+        Assert.True(metal == null);
     }
 
     [Fact]
