@@ -165,10 +165,10 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		// Only objects on these layers can be hit by the beak probe.
 		int mask = (1 << LayerMask.NameToLayer("Wood"))
 			| (1 << LayerMask.NameToLayer("Stone"))
-				|(LayerMask.NameToLayer("DeadZone"))
-				|(LayerMask.NameToLayer("PowerZone"))
-				|(LayerMask.NameToLayer("Crate"));
-		var hasValue = Physics.Raycast (ray,out info, mask);
+				|(1 << LayerMask.NameToLayer("DeadZone"))
+				|(1 << LayerMask.NameToLayer("PowerZone"))
+				|(1 << LayerMask.NameToLayer("Crate"));
+		var hasValue = Physics.Raycast (ray,out info, Mathf.Infinity, mask);
 		return hasValue;
 	}
 
@@ -197,7 +197,8 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 
 	void OnCollisionEnter(Collision collision) {
 		Debug.Log("Collide  by " + collision.gameObject.name);
-		if (collision.gameObject.layer == LayerMask.NameToLayer("Floor")) {
+		// A ball already dead (a dead zone) fails only once.
+		if (collision.gameObject.layer == LayerMask.NameToLayer("Floor") && ballstate != BallState.BallState_Dead) {
 			Debug.Log("Dead by  collide floor" + collision.gameObject.name);
 			ballstate = BallState.BallState_Dead;
 			MonoSingleton<MyGameManager>.Instance.OnLevelFailed();

@@ -154,9 +154,9 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        // Nearest enabled collider on an active object along the ray, within maxDistance. Colliders
-        // that contain the ray's origin are skipped; triggers are hit too.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        // Nearest enabled collider on an active object of a layer in layerMask along the ray, within
+        // maxDistance. Colliders that contain the ray's origin are skipped; triggers are hit too.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
             hitInfo = default;
             Vector3 dir = ray.direction.normalized;
@@ -164,7 +164,7 @@ namespace UnityEngine
             bool found = false;
             foreach (var e in Live())
             {
-                if (e.shape.Contains(ray.origin) || !e.shape.Ray(ray.origin, dir, out float t, out Vector3 n)) continue;
+                if ((layerMask & (1 << e.col.gameObject.layer)) == 0 || e.shape.Contains(ray.origin) || !e.shape.Ray(ray.origin, dir, out float t, out Vector3 n)) continue;
                 if (t > maxDistance || (found && t >= hitInfo.distance)) continue;
                 hitInfo = new RaycastHit { point = ray.origin + dir * t, normal = n, distance = t, collider = e.col };
                 found = true;
