@@ -31,8 +31,8 @@ public class SkinManager : MonoSingleton<SkinManager> {
             skinDic.Add(temp.ID, data);
 
 			// Add SkinType
-			int index = skinTypeList.Find (v => v == (int)data.SkinType);
-			if (index <= 0) {
+			int index = skinTypeList.FindIndex (v => v == (int)data.SkinType);
+			if (index < 0) {
 				skinTypeList.Add ((int)data.SkinType);
 			}
         }

@@ -424,5 +424,10 @@ public class PartsTests
         PlayerData.Instance.ChangeCollectStatus(5, 1);
         Assert.Equal(3, s.GetUnLockSkinNum());
         Assert.Equal(400, s.GetBuySkinPrice());
+        var types = new Assets.Config.SkinConfigDataConfig();
+        types.AddData(new Assets.Config.SkinConfigData { ID = 20 });
+        types.AddData(new Assets.Config.SkinConfigData { ID = 21 });
+        s.InitSkinData(types);
+        Assert.Equal(new[] { 1, 2, 0 }, s.GetSkinTypeList());
     }
 }
