@@ -72,7 +72,7 @@ public class UIDynamic : MonoBehaviour
         {
             // Moves a prefab kept under the list to index -1, one cell before the first slot, so
             // it sits outside the visible grid.
-            goItemPrefab.transform.position = GetLocalPositionByIndex(-1);
+            goItemPrefab.transform.localPosition = GetLocalPositionByIndex(-1);
         }
     }
 
@@ -157,13 +157,13 @@ public class UIDynamic : MonoBehaviour
         {
             // Centres that line in the viewport; max is negative here, so dividing by -max gives a
             // positive fraction.
-            nomalizePos = (index + 0.5f) * cellWidth - scrollRectTrans.sizeDelta.x * 0.5f;
+            nomalizePos = index * (cellWidth + widthSpace) + 0.5f * cellWidth - scrollRectTrans.sizeDelta.x * 0.5f;
             nomalizePos = Mathf.Clamp01(nomalizePos / -max);
             scrollRect.horizontalNormalizedPosition = nomalizePos;
         }
         else
         {
-            nomalizePos = (index + 0.5f) * cellHeight - scrollRectTrans.sizeDelta.y * 0.5f;
+            nomalizePos = index * (cellHeight + hegithSpace) + 0.5f * cellHeight - scrollRectTrans.sizeDelta.y * 0.5f;
             nomalizePos = Mathf.Clamp01(nomalizePos / max);
             // Vertical normalized position runs from 1 at the top, so the fraction is inverted.
             scrollRect.verticalNormalizedPosition = 1 - nomalizePos;
@@ -234,6 +234,8 @@ public class UIDynamic : MonoBehaviour
     /// </summary>
     private void CollectOne(UIDynamicItem item)
     {
+        // The callback gets the data index that is released, before the item is pooled.
+        CallCollectItem(item);
         // Index -1 marks a pooled item, so it never matches a real data index.
         item.Index = -1;
         item.name = "collectItem";
@@ -242,7 +244,6 @@ public class UIDynamic : MonoBehaviour
         // Parks the item one cell up and left of the origin, outside the content area.
         item.transform.localPosition = CollectPosition;
         item.gameObject.SetActive(false);
-        CallCollectItem(item);
     }
 
     /// <summary>
@@ -369,9 +370,9 @@ public class UIDynamic : MonoBehaviour
                 float xx = Mathf.Max(content.sizeDelta.x - scrollRectTrans.sizeDelta.x, 0);
                 if (content.sizeDelta.x < oldSizeX.x)
                 {
-                    if (content.anchoredPosition.x < xx)
+                    if (content.anchoredPosition.x < -xx)
                     {
-                        content.anchoredPosition = new Vector2(xx, content.anchoredPosition.y);
+                        content.anchoredPosition = new Vector2(-xx, content.anchoredPosition.y);
                     }
                 }
                 max = Mathf.Min(0, scrollRectTrans.sizeDelta.x - content.sizeDelta.x);
@@ -413,6 +414,7 @@ public class UIDynamic : MonoBehaviour
 
     private void OnDestroy()
     {
+        scrollRect.onValueChanged.RemoveListener(OnValueChanged);
         scrollRect = null;
         content = null;
         goItemPrefab = null;

@@ -24,6 +24,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { if (call != null) calls.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) => calls.RemoveAll(c => c == call);
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
 }

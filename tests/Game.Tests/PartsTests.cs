@@ -174,34 +174,43 @@ public class PartsTests
         Assert.True(empty.raycastTarget);
     }
 
+    static UIDynamic List(UIDynamic.Arrangement arrangement, out RectTransform content, out ScrollRect sr)
+    {
+        var item = new GameObject("Item", typeof(Image));
+        RectTransform c = null;
+        ScrollRect r = null;
+        var view = Node("View", null, new Vector2(200, 200), go =>
+        {
+            r = go.AddComponent<ScrollRect>();
+            c = Node("Content", go.transform, new Vector2(200, 200)).GetComponent<RectTransform>();
+            r.content = c;
+            var l = go.AddComponent<UIDynamic>();
+            l.scrollRect = r;
+            l.content = c;
+            l.goItemPrefab = item;
+            l.cellWidth = l.cellHeight = 100;
+            l.arrangement = arrangement;
+        });
+        (content, sr) = (c, r);
+        return view.GetComponent<UIDynamic>();
+    }
+
     [Fact]
     public void DynamicListReusesItemsWhenScrolledJumpsAndShrinks()
     {
         using var g = Game.Empty();
-        var item = new GameObject("Item", typeof(Image));
-        RectTransform content = null;
-        ScrollRect sr = null;
-        UIDynamic list = null;
-        Node("View", null, new Vector2(200, 200), go =>
-        {
-            sr = go.AddComponent<ScrollRect>();
-            content = Node("Content", go.transform, new Vector2(200, 0)).GetComponent<RectTransform>();
-            sr.content = content;
-            list = go.AddComponent<UIDynamic>();
-            list.scrollRect = sr;
-            list.content = content;
-            list.goItemPrefab = item;
-            list.cellHeight = 100;
-            list.arrangement = UIDynamic.Arrangement.Vertical;
-        });
+        var list = List(UIDynamic.Arrangement.Vertical, out var content, out var sr);
         var updated = new List<int>();
+        var collected = new List<int>();
         list.UpdateItem = (_, i) => updated.Add(i);
+        list.CollectItem = (_, i) => collected.Add(i);
         list.Init(20);
         Assert.Equal(2000f, content.sizeDelta.y);
         Assert.Equal(new[] { 0, 1, 2, 3, 4 }, updated);
         updated.Clear();
         sr.verticalNormalizedPosition = 1 - 250f / 1800;
         Assert.Equal(new[] { 5, 6 }, updated);
+        Assert.Equal(new[] { 1, 0 }, collected);
         Assert.Equal(new[] { "00002", "00003", "00004", "00005", "00006" }, Names(content));
         list.JumpToIndex(10);
         Assert.Equal(new[] { "00009", "00010", "00011", "00012", "00013" }, Names(content));
@@ -209,6 +218,21 @@ public class PartsTests
         Assert.Equal(new[] { 800f, 600f }, new[] { content.sizeDelta.y, content.anchoredPosition.y });
         Assert.Equal(new[] { "00006", "00007" }, Names(content));
         Assert.Equal(5, content.childCount);
+    }
+
+    [Fact]
+    public void HorizontalDynamicListCentresAJumpWithItsSpacingAndStaysInRangeWhenShrunk()
+    {
+        using var g = Game.Empty();
+        var list = List(UIDynamic.Arrangement.Horizontal, out var content, out _);
+        list.widthSpace = 10;
+        list.Init(20);
+        Assert.Equal(2190f, content.sizeDelta.x);
+        list.JumpToIndex(10);
+        Assert.Equal(-1050f, content.anchoredPosition.x, 2);
+        list.Init(8);
+        Assert.Equal(-670f, content.anchoredPosition.x, 2);
+        Assert.Equal(new[] { "00006", "00007" }, Names(content));
     }
 
     static RectTransform Pages(out GameObject view, Action<GameObject> set)
