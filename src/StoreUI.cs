@@ -53,7 +53,9 @@ public class StoreUI : StoreUIBase {
 
 	public void OnBtnBuy() {
         Singleton<UIManager>.Instance.ShowGameUI(NAME);
-		// The repeating 0.4 s timer calls ShowMovie until ShowMovie removes it.
+		// The repeating 0.4 s timer calls ShowMovie until ShowMovie removes it; a Buy during the
+		// round restarts that one timer rather than adding a second.
+		Scheduler.Instance.RemoveTimer (ShowMovie);
 		Scheduler.Instance.AddTimer (0.4f, true, ShowMovie);
 	}
 

@@ -185,7 +185,7 @@ public class ScreenTests
     {
         using var g = Game.Start();
         Singleton<UIManager>.Instance.ShowGameUI("StoreUI");
-        g.Run("click StoreUI/Buy");
+        g.Run("click StoreUI/Buy", "wait 0.2", "click StoreUI/Buy");
         var pulsed = new Dictionary<int, int>();
         for (int f = 0; f < 240; f++)
         {
