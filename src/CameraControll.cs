@@ -151,12 +151,14 @@ public class CameraControll : MonoSingleton<CameraControll>
             }
             else
             {
-                // Snaps to the final point, drops to Stay and hands control to the player's
-                // WaitGotoChest.
+                // Snaps to the final point, angle and FOV, drops to Stay and hands control to the
+                // player's WaitGotoChest.
                 Quaternion nowRot = FinalRot;
                 Vector3 todiffPos = (StartGoToChestPos - rotateCenterPos);
                 todiffPos = (Vector3)(nowRot * todiffPos) + rotateCenterPos;
                 transform.position = todiffPos;
+                transform.localRotation = Quaternion.Euler(StartGoToChestRot.eulerAngles.x, FinalRot.eulerAngles.y + StartGoToChestRot.eulerAngles.y, StartGoToChestRot.eulerAngles.z);
+                controllCamera.fieldOfView = 30f;
 
                 currentState = CamState.Stay;
 

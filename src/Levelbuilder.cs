@@ -37,14 +37,15 @@ public class Levelbuilder : MonoSingleton<Levelbuilder>
             currentFinalBox = null;
         }
 
-        // Prefabs are looked up by index as "<LevelPath>/<index>". A missing prefab is only
-        // logged, and the Instantiate call below then throws.
+        // Prefabs are looked up by index as "<LevelPath>/<index>". A missing prefab is logged and
+        // no level is built.
         string resourcePath = Defines.LevelPath + "/" + levelIndex;
         GameObject levelPrefab = Resources.Load(resourcePath) as GameObject;
 
         if (levelPrefab == null)
         {
             Debug.LogError("no level prefab was found : " + levelIndex);
+            return;
         }
 
         currentLevelRoot = GameObject.Instantiate(levelPrefab);

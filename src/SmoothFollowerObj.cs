@@ -28,7 +28,7 @@ public class SmoothFollowerObj{
 		float t = Mathf.Min(1f, deltaTime / smoothingTime);
 		velocity = velocity * (1f - t) + (targetPosition + targetVelocity * prediction - position) * t;
 
-		position += velocity * Time.deltaTime;
+		position += velocity * deltaTime;
 		return position;
 	}
 

@@ -128,7 +128,8 @@ public class UIExtensions_PageView : MonoBehaviour, IBeginDragHandler, IEndDragH
         //检测index是否越界
         if (index >= 0 && index < _boundaryData.Count)
         {
-            // Jumps at once with no animation.
+            // Jumps at once with no animation, and ends any snap still running.
+            _stopMove = true;
             _scrollRect.horizontalNormalizedPosition = _boundaryData[index];
             //需要调用
             SetCurrentPageIndex(index);

@@ -34,6 +34,8 @@ public class branch : MonoBehaviour
                     // Unparented so later moves or destruction of the parent no longer carry it.
                     transform.parent = null;
                     Rigidbody rg = GetComponent<Rigidbody>();
+                    // Made dynamic first, so the push and spin take effect.
+                    rg.isKinematic = false;
 
                     // Branches right of x 0.1 are pushed and spun to the right, and all others to
                     // the left.
@@ -47,8 +49,6 @@ public class branch : MonoBehaviour
                         rg.AddForce(new Vector3(-0.05f, 0f, 0f), ForceMode.Impulse);
                         rg.angularVelocity = new Vector3(0f, 0f, 20f);
                     }
-
-                    rg.isKinematic = false;
                 }
             }
         }

@@ -47,7 +47,7 @@ public class PartsTests
         Commands.Frames(1);
         Assert.True(start == null);
         Assert.Single(Clones());
-        Assert.ThrowsAny<Exception>(() => b.LoadLevel(9));
+        b.LoadLevel(9);
         Assert.Contains("Error: no level prefab was found : 9", g.Since());
         Commands.Frames(1);
         Assert.Empty(Clones());

@@ -59,14 +59,15 @@ namespace UnityEngine.UI
 				}
 			}
 
-			// deltaY is 0 when all vertices share one height, for example an empty text line.
+			// deltaY is 0 when all vertices share one height, for example an empty text line; they
+			// then all take the bottom colour.
 			float deltaY = maxY - minY;
 
 			for (int i = start; i < end; i++)
 			{
 				UIVertex vertex = vertexList[i];
 				// Example: minY -10 and maxY 30 put a vertex at y=10 halfway between the colours.
-				vertex.color = Color32.Lerp(bottomColor, topColor, (vertex.position.y - minY) / deltaY);
+				vertex.color = Color32.Lerp(bottomColor, topColor, deltaY > 0 ? (vertex.position.y - minY) / deltaY : 0f);
 				vertexList[i] = vertex;
 			}
 		}
