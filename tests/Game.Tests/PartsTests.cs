@@ -174,7 +174,7 @@ public class PartsTests
         Assert.True(empty.raycastTarget);
     }
 
-    static UIDynamic List(UIDynamic.Arrangement arrangement, out RectTransform content, out ScrollRect sr)
+    static UIDynamic DynamicList(UIDynamic.Arrangement arrangement, out RectTransform content, out ScrollRect sr)
     {
         var item = new GameObject("Item", typeof(Image));
         RectTransform c = null;
@@ -199,7 +199,7 @@ public class PartsTests
     public void DynamicListReusesItemsWhenScrolledJumpsAndShrinks()
     {
         using var g = Game.Empty();
-        var list = List(UIDynamic.Arrangement.Vertical, out var content, out var sr);
+        var list = DynamicList(UIDynamic.Arrangement.Vertical, out var content, out var sr);
         var updated = new List<int>();
         var collected = new List<int>();
         list.UpdateItem = (_, i) => updated.Add(i);
@@ -224,7 +224,7 @@ public class PartsTests
     public void HorizontalDynamicListCentresAJumpWithItsSpacingAndStaysInRangeWhenShrunk()
     {
         using var g = Game.Empty();
-        var list = List(UIDynamic.Arrangement.Horizontal, out var content, out _);
+        var list = DynamicList(UIDynamic.Arrangement.Horizontal, out var content, out _);
         list.widthSpace = 10;
         list.Init(20);
         Assert.Equal(2190f, content.sizeDelta.x);
