@@ -49,7 +49,7 @@ public class CoinControll : MonoBehaviour
         {
             MonoSingleton<PlayerData>.Instance.AddCoin(1);
             MonoSingleton<MyGameManager>.Instance.OnGetCoinInGame();
-            Singleton<MessageCenter>.Instance.SendNotification(4640u, new object[] { 1 });
+            Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIRefreshCoin, new object[] { 1 });
             coinPS.Play();
             // The mesh hides at once while the particles and animation play out during that
             // second.

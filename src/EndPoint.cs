@@ -40,8 +40,7 @@ public class EndPoint : MonoBehaviour
         EndPS.Play();
         MonoSingleton<PlayerControll>.Instance.EndGameShow();
 
-        // Victory notification id 4101 with no arguments; listeners registered on that id react to
-        // the win.
-        MessageCenter.Instance.SendNotification(4101u, new object[0]);
+        // The end-ring notification, with no arguments; listeners registered on it react to the win.
+        MessageCenter.Instance.SendNotification(UINotificationDefine.UINextLevelEnd, new object[0]);
     }
 }

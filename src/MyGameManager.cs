@@ -78,15 +78,15 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
       lastActionTime = Time.time;
       // Both the press frame and the held frames send 1 with the pointer position. Release sends
       // 0.
-      Singleton<MessageCenter>.Instance.SendNotification(8192u, 1, Input.mousePosition.x, Input.mousePosition.y);
+      Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UICommonOpertionTip, 1, Input.mousePosition.x, Input.mousePosition.y);
     }
     if (Input.GetMouseButton(0)) {
       lastActionTime = Time.time;
-      Singleton<MessageCenter>.Instance.SendNotification(8192u, 1, Input.mousePosition.x, Input.mousePosition.y);
+      Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UICommonOpertionTip, 1, Input.mousePosition.x, Input.mousePosition.y);
     }
     if (Input.GetMouseButtonUp(0)) {
       lastActionTime = Time.time;
-      Singleton<MessageCenter>.Instance.SendNotification(8192u, 0, 1f, 1f);
+      Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UICommonOpertionTip, 0, 1f, 1f);
     }
   }
 
@@ -171,7 +171,7 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
         }
         var freeNum = GetBonusFreeNum();
         MonoSingleton<PlayerData>.Instance.AddCoin(freeNum);
-        Singleton<MessageCenter>.Instance.SendNotification(4640u, freeNum);
+        Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIRefreshCoin, freeNum);
       }
     } else if (msg == AwardAdType.cut.ToString()) {
       MonoSingleton<PlayerControll>.Instance.PrepareLevel(MonoSingleton<PlayerData>.Instance.CurrentEnterLv);

@@ -135,7 +135,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 			if(showScore > currentScore){
 				showScore = currentScore;
 			}
-			Singleton<MessageCenter>.Instance.SendNotification (4625u, showScore);
+			Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshScore, showScore);
 		}
 		if (ballstate == BallState.BallState_AddForce || ballstate == BallState.BallState_Run) {
 			Vector3 pos = MonoSingleton<GameData>.Instance.EndRingRoot.transform.position;
@@ -231,10 +231,10 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		}
 		// Gravity stays off until the first release, so the ball hangs at its start.
 		ballRigidBody.useGravity = false;
-		Singleton<MessageCenter>.Instance.SendNotification (4097u,MonoSingleton<PlayerData>.Instance.CurrentEnterLv);
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshlevel,MonoSingleton<PlayerData>.Instance.CurrentEnterLv);
 
-		Singleton<MessageCenter>.Instance.SendNotification (4624u, MonoSingleton<PlayerData> .Instance.GetBestScore ());
-		Singleton<MessageCenter>.Instance.SendNotification (4625u, currentScore,0);
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshBestScore, MonoSingleton<PlayerData> .Instance.GetBestScore ());
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshScore, currentScore,0);
 
 
 	}
@@ -308,7 +308,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 			coinNum = 1;
 		}
 		MonoSingleton<PlayerData>.Instance.AddCoin(coinNum);
-		Singleton<MessageCenter>.Instance.SendNotification (4640u, coinNum);
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshCoin, coinNum);
 		for (int i=0;i<coinNum;i++){
 			// Coins appear one every 0.2 s. The level counts as passed 2 s after the last one.
 			yield return new WaitForSeconds (0.2f);
@@ -416,7 +416,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		}
 		PowerNoMovePS.Stop();
 		MonoSingleton<PlayerData>.Instance.SetBestScore (currentScore);
-		Singleton<MessageCenter>.Instance.SendNotification (4624u, currentScore);
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshBestScore, currentScore);
 		showScore = currentScore;
 		ballstate = BallState.BallState_Dead;
 		MonoSingleton<MyGameManager>.Instance.OnLevelFailed ();
@@ -617,7 +617,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		if (h > 1) {
 			h = 1;
 		}
-		Singleton<MessageCenter>.Instance.SendNotification (19u, h);
+		Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshProgress, h);
 
 		Vector3 SkinPos= SkinRoot.transform.position;
 		
@@ -644,20 +644,20 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		if (velocityY < MonoSingleton<GameData>.Instance.PerfectSpeed) {
 			currentPerfectCombo ++;
 			eachHitScore = MonoSingleton<GameData>.Instance.PerfectScore * currentPerfectCombo;
-			Singleton<MessageCenter>.Instance.SendNotification(4627u,2,currentPerfectCombo);
+			Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIShowGradeText,2,currentPerfectCombo);
 		} else if (velocityY < MonoSingleton<GameData>.Instance.GreatSpeed) {
 			currentPerfectCombo = 0;
 			eachHitScore = MonoSingleton<GameData>.Instance.GreatScore;
-			Singleton<MessageCenter>.Instance.SendNotification(4627u,1,0);
+			Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIShowGradeText,1,0);
 		}
 		// Starts the count-up from the score before this hit.
 		showScore = currentScore;
 		currentScore += eachHitScore;
-		Singleton<MessageCenter>.Instance.SendNotification(4628u,eachHitScore);
+		Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIRefreshGainedScore,eachHitScore);
 		if(currentScore >  MonoSingleton<PlayerData> .Instance.GetBestScore()){
 			MonoSingleton<PlayerData>.Instance.SetBestScore(currentScore);
 			MonoSingleton<MyGameManager>.Instance.OnBestScore();
-			Singleton<MessageCenter>.Instance.SendNotification (4624u, currentScore);
+			Singleton<MessageCenter>.Instance.SendNotification (UINotificationDefine.UIRefreshBestScore, currentScore);
 		}
 		// Only a collider named "bullseye" arms the power shot.
 		if(info.collider.name.Equals("bullseye")){
