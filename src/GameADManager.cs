@@ -266,9 +266,9 @@ public class GameADManager : MonoBehaviour
             Scheduler.Instance.RemoveTimer(ShowBanner);
             Scheduler.Instance.RemoveTimer(HideBanner);
 
-            if (_bannerCloseCount < 3)
+            if (_bannerCloseCount < GameADParammeter.BannerMaxCloseCount)
             {
-                Scheduler.Instance.AddTimer(_bannerCloseCount * 60, false, ShowBanner);
+                Scheduler.Instance.AddTimer(_bannerCloseCount * GameADParammeter.BannerCloseIntervalTime, false, ShowBanner);
                 closeAdTime = Time.time;
             }
         }
@@ -291,12 +291,12 @@ public class GameADManager : MonoBehaviour
     {
         if (!IncludeAD || NoAds())
             return;
-        if (_bannerCloseCount >= 3)
+        if (_bannerCloseCount >= GameADParammeter.BannerMaxCloseCount)
             return;
-        if (Time.time - closeAdTime < _bannerCloseCount * 60)
+        if (Time.time - closeAdTime < _bannerCloseCount * GameADParammeter.BannerCloseIntervalTime)
             return;
         InlandSdkTools.instance.ShowBannerAd("main");
-        Scheduler.Instance.AddTimer(40, false, HideBanner);
+        Scheduler.Instance.AddTimer(GameADParammeter.BannerShowTime, false, HideBanner);
     }
     /// <summary>
     /// The hide step always schedules the next show; for a no-ads player that ShowBanner call does
@@ -305,7 +305,7 @@ public class GameADManager : MonoBehaviour
     public void HideBanner()
     {
         InlandSdkTools.instance.HideBannerAd();
-        Scheduler.Instance.AddTimer(10, false, ShowBanner);
+        Scheduler.Instance.AddTimer(GameADParammeter.BannerIntervalTime, false, ShowBanner);
     }
     #endregion
 

@@ -69,7 +69,7 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
     }
 
     //no action
-    if (Time.time - lastActionTime > 45f) {
+    if (Time.time - lastActionTime > GameADParammeter.NoActionTime) {
       lastActionTime = Time.time;
       GameADManager.instance.ShowInterstitial(InterstitialAdType.noaction.ToString());
     }
@@ -120,8 +120,8 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
     passLevelCount++;
 
     // The pass ad and the background change are gated by the level number, not by passLevelCount.
-    // They fire on levels 10, 20, 30 and so on, because this reuses the daily free coin cap of 10.
-    if (MonoSingleton<PlayerData>.Instance.CurrentEnterLv % MaxFreeCoinTimesOneDay == 0) {
+    // They fire on levels 10, 20, 30 and so on.
+    if (MonoSingleton<PlayerData>.Instance.CurrentEnterLv % GameADParammeter.PassLevelADCount == 0) {
 
       Debug.Log("Show PAss Ad now");
       passLevelCount = 0;
@@ -144,7 +144,7 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
     InlandSdkTools.instance.LevelFail(MonoSingleton<PlayerData>.Instance.CurrentEnterLv.ToString());
     continousCollectNum = 1;
     failLevelCount++;
-    if (failLevelCount >= 1) {
+    if (failLevelCount >= GameADParammeter.FailLevelADCount) {
       failLevelCount = 0;
       //interstitial ad failed
       GameADManager.instance.ShowInterstitialVideoAd(InterstitialVideoAdType.failed.ToString());
