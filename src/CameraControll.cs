@@ -137,7 +137,7 @@ public class CameraControll : MonoSingleton<CameraControll>
                 float fieldOfView = 60f - 30 * (Time.time - StartRotTime) / (EndRotTime - StartRotTime);
 
                 Vector3 todiffPos = (StartGoToChestPos - rotateCenterPos);
-                todiffPos = (Vector3)(nowRot * todiffPos) + rotateCenterPos;
+                todiffPos = nowRot * todiffPos + rotateCenterPos;
                 transform.position = todiffPos;
 
                 // Keeps the starting pitch and roll and adds the swing to the starting yaw.
@@ -155,7 +155,7 @@ public class CameraControll : MonoSingleton<CameraControll>
                 // player's WaitGotoChest.
                 Quaternion nowRot = FinalRot;
                 Vector3 todiffPos = (StartGoToChestPos - rotateCenterPos);
-                todiffPos = (Vector3)(nowRot * todiffPos) + rotateCenterPos;
+                todiffPos = nowRot * todiffPos + rotateCenterPos;
                 transform.position = todiffPos;
                 transform.localRotation = Quaternion.Euler(StartGoToChestRot.eulerAngles.x, FinalRot.eulerAngles.y + StartGoToChestRot.eulerAngles.y, StartGoToChestRot.eulerAngles.z);
                 controllCamera.fieldOfView = 30f;
@@ -217,7 +217,7 @@ public class CameraControll : MonoSingleton<CameraControll>
 
         Quaternion finalRot = Quaternion.Euler(0f, -30f, 0f);
 
-        toDiffPos = (Vector3)(finalRot * toDiffPos) + rotateCenterPos;
+        toDiffPos = finalRot * toDiffPos + rotateCenterPos;
 
         StartRotTime = Time.time;
         EndRotTime = StartRotTime + 1;

@@ -17,7 +17,7 @@ public class CommonFunction
     {
         // Instantiate keeps the source's active state, so an inactive source yields an inactive
         // copy.
-        GameObject obj = GameObject.Instantiate(source) as GameObject;
+        GameObject obj = GameObject.Instantiate(source);
 
         if (parent != null)
         {
@@ -54,7 +54,7 @@ public class CommonFunction
             return null;
         }
 
-        GameObject gameObject = (GameObject)GameObject.Instantiate(prefab);
+        GameObject gameObject = GameObject.Instantiate(prefab);
 
         if (gameObject != null && parent != null)
         {

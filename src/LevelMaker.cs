@@ -169,7 +169,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
                     {
                         // Stretches the block to span Size units. Size 6 on a block 2 high gives a
                         // y scale of 3.
-                        tempScale = (float)levelConfig.ItemList[i].Size / (float)GameData.Instance.BlockHeight[PrefabIndex];
+                        tempScale = levelConfig.ItemList[i].Size / GameData.Instance.BlockHeight[PrefabIndex];
                     }
 
                     float xScale = 1.0f;
@@ -189,7 +189,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
                     }
                     else
                     {
-                        CurrenYPos += (float)levelConfig.ItemList[i].Size;
+                        CurrenYPos += levelConfig.ItemList[i].Size;
                     }
 
                     if(PrefabIndex == 0 && levelConfig.ItemList[i].IsMoveable == 1)
@@ -213,7 +213,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
                 tempPos.y = CurrenYPos;
                 go.transform.position = tempPos;
 
-                float tempScale = (float)levelConfig.ItemList[i].Size / (float)GameData.Instance.BlockHeight[PrefabIndex];
+                float tempScale = levelConfig.ItemList[i].Size / GameData.Instance.BlockHeight[PrefabIndex];
 
                 float xScale = 1.0f;
                 // Show type 1 is the narrow layout: blocks are squeezed to 0.3 of their width.
@@ -273,7 +273,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
                 }
 
                 // Size always advances the height here, whatever the block's native height.
-                CurrenYPos += (float)levelConfig.ItemList[i].Size;
+                CurrenYPos += levelConfig.ItemList[i].Size;
             }
 
             
@@ -397,7 +397,7 @@ public class LevelMaker : MonoSingleton<LevelMaker>
         //branch
         for(int i=2;i<HeithCache - 20.0f;i+=10)
         {
-            GameObject go = GameObject.Instantiate(GameData.Instance.BranchList[(int)levelConfig.baseInfo.BranchType]);
+            GameObject go = GameObject.Instantiate(GameData.Instance.BranchList[levelConfig.baseInfo.BranchType]);
             // True for y = 2, 22, 42 and so on. These go on the right and are turned 180° to face
             // inward. The rest, at 12, 32 and so on, go on the left, giving an alternating
             // pattern.

@@ -264,7 +264,7 @@ public class MainUI : MainUIBase
             if (id < GameData.Instance.BGPrefabs.Length)
             {
                 Destroy(GameData.Instance.BGRoot.transform.GetChild(0).gameObject);
-                GameObject go = (GameObject)GameObject.Instantiate(GameData.Instance.BGPrefabs[id]);
+                GameObject go = GameObject.Instantiate(GameData.Instance.BGPrefabs[id]);
                 go.transform.parent = GameData.Instance.BGRoot.transform;
             }
         }

@@ -106,7 +106,7 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
         // If the asset is missing, Instantiate(null) throws and the error is logged here.
         // currentSkinGo then keeps its old value.
         var asset = Resources.Load(SkinPrefabFolderPath + rawSkinName) as GameObject;
-        currentSkinGo = GameObject.Instantiate(asset) as GameObject;
+        currentSkinGo = GameObject.Instantiate(asset);
       } catch (System.Exception exce) {
         Debug.LogError("Load Skin Prefab Failed . " + exce);
       }

@@ -173,8 +173,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 	}
 
 	private void CreateHole(RaycastHit info){
-			var Prefab = HolePrefab;
-			GameObject go = (GameObject)Instantiate(Prefab, info.point, Quaternion.identity);
+			GameObject go = Instantiate(HolePrefab, info.point, Quaternion.identity);
 			// Turns the hole to face into the surface and pulls it 0.01 off the surface so it
 			// draws on top.
 			go.transform.LookAt(info.point - info.normal);
@@ -244,7 +243,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		if (skinIndex>=MonoSingleton<GameData>.Instance.BallSkins.Length){
 			skinIndex=0;
 		}
-		var skin = GameObject.Instantiate(MonoSingleton<GameData>.Instance.BallSkins[(int)skinIndex]);
+		var skin = GameObject.Instantiate(MonoSingleton<GameData>.Instance.BallSkins[skinIndex]);
 		skin.transform.parent = SkinRoot.transform;
 		skin.transform.localPosition = Vector3.zero;
 	}

@@ -360,7 +360,7 @@ public class UIDynamic : MonoBehaviour
     private void SetUpdateContentSize()
     {
         // Number of lines rounded up; example: 7 items with 3 per line make 3 lines.
-        int maxLine = Mathf.CeilToInt((float)dataCount / (float)maxPerLine);
+        int maxLine = Mathf.CeilToInt((float)dataCount / maxPerLine);
         switch (arrangement)
         {
             case Arrangement.Horizontal:
@@ -404,7 +404,7 @@ public class UIDynamic : MonoBehaviour
             Debug.LogError("异常。UIWarpContent.cs addChild(goPrefab = null  || parent = null)");
             return null;
         }
-        GameObject go = GameObject.Instantiate(goPrefab) as GameObject;
+        GameObject go = GameObject.Instantiate(goPrefab);
         go.layer = parent.gameObject.layer;
         // worldPositionStays false keeps the prefab's local layout under the new parent.
         go.transform.SetParent(parent, false);

@@ -51,8 +51,8 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Cloner.Clone(original, true, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+            => (T)Cloner.Clone(original, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
     }
 
