@@ -102,7 +102,7 @@ public class CameraControll : MonoSingleton<CameraControll>
         float endY = transform.position.y;
 
 
-        Tweener tweener = transform.DOMoveY(endY+3, 1);
+        transform.DOMoveY(endY+3, 1);
     }
 
 
@@ -206,18 +206,12 @@ public class CameraControll : MonoSingleton<CameraControll>
     /// </summary>
     public void GotoChest()
     {
-        Vector3 rotateCenterPos = MonoSingleton<GameData>.Instance.EndPlatRoot.transform.position;
-
         currentState = CamState.GoToChest;
 
         StartGoToChestPos = transform.position;
         StartGoToChestRot = transform.localRotation;
 
-        Vector3 toDiffPos = transform.position - rotateCenterPos;
-
         Quaternion finalRot = Quaternion.Euler(0f, -30f, 0f);
-
-        toDiffPos = finalRot * toDiffPos + rotateCenterPos;
 
         StartRotTime = Time.time;
         EndRotTime = StartRotTime + 1;

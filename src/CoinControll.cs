@@ -49,7 +49,7 @@ public class CoinControll : MonoBehaviour
         {
             MonoSingleton<PlayerData>.Instance.AddCoin(1);
             MonoSingleton<MyGameManager>.Instance.OnGetCoinInGame();
-            Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIRefreshCoin, new object[] { 1 });
+            Singleton<MessageCenter>.Instance.SendNotification(UINotificationDefine.UIRefreshCoin, 1);
             coinPS.Play();
             // The mesh hides at once while the particles and animation play out during that
             // second.
@@ -85,11 +85,9 @@ public class CoinControll : MonoBehaviour
         transform.position = endPlatPos;
         transform.localScale = Vector3.zero;
 
-        Tweener tweener;
+        transform.DOScale(Vector3.one, 0.5f);
 
-        tweener = transform.DOScale(Vector3.one, 0.5f);
-
-        tweener = transform.DOMoveY(endPlatPos.y + 8, 0.5f);
+        Tweener tweener = transform.DOMoveY(endPlatPos.y + 8, 0.5f);
 
         MonoSingleton<SoundManager>.Instance.PlaySound("CollectItem8", 1.0f, 1.0f);
 

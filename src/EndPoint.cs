@@ -41,6 +41,6 @@ public class EndPoint : MonoBehaviour
         MonoSingleton<PlayerControll>.Instance.EndGameShow();
 
         // The end-ring notification, with no arguments; listeners registered on it react to the win.
-        MessageCenter.Instance.SendNotification(UINotificationDefine.UINextLevelEnd, new object[0]);
+        MessageCenter.Instance.SendNotification(UINotificationDefine.UINextLevelEnd);
     }
 }

@@ -165,8 +165,7 @@ public class GameADManager : MonoBehaviour
             return false;
         // Cleared before every show and set only by the success callback.
         getaward = false;
-        bool issuccess = InlandSdkTools.instance.ShowAwardVideo(eventtype);
-        return issuccess;
+        return InlandSdkTools.instance.ShowAwardVideo(eventtype);
     }
 
     public event Action<string> eventAwardVideoCallBack;

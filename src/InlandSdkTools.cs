@@ -288,8 +288,7 @@ public class InlandSdkTools :  MonoBehaviour
     public bool ShowMarket()
     {
         IniAnroid();
-        bool state = jo.Call<bool>("showMarket");
-        return state;
+        return jo.Call<bool>("showMarket");
     }
     public bool ShowAdTip()
     {

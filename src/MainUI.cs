@@ -292,7 +292,7 @@ public class MainUI : MainUIBase
             {
                 finger.gameObject.SetActive(true);
             }
-            Vector2 pos = Vector3.one;
+            Vector2 pos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(Singleton<UIManager>.Instance.BottomCanvas.transform as RectTransform, new Vector3(x, y, 0), Singleton<UIManager>.Instance.UICamera,out pos);
             finger.rectTransform.anchoredPosition= pos;
         }

@@ -29,7 +29,6 @@ public class MyGameManager : MonoSingleton<MyGameManager> {
 
   private void Start() {
     Application.targetFrameRate = 60;
-    var names = QualitySettings.names;
     if(CheckAndroidDeviceLevel() == 1) {
       QualitySettings.SetQualityLevel(0, true);
     } else {

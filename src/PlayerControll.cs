@@ -66,7 +66,6 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 			Debug.LogError("No RigidBody Find");
 		}
 		BallAnim = transform.GetComponent<Animator> ();
-		int skinIndex = MonoSingleton<PlayerData>.Instance.GetCurrentSkinIndex ();
 		int levelID = MonoSingleton<PlayerData>.Instance.CurrentEnterLv;
 		PrepareLevel (levelID);
 		
@@ -74,8 +73,6 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 	private BallState ballstate = BallState.BallState_Start;
 	// Update is called once per frame
 	void Update () {
-		var animState = BallAnim.GetCurrentAnimatorStateInfo(BaseAnimLayer);
-		var flashAnimState = BallAnim.GetCurrentAnimatorStateInfo(ShaderAnimLayer);
 		if (ballstate == BallState.BallState_Start) {
 			StartUpdate();
 		}
@@ -90,7 +87,6 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 		}
 		if (Input.GetMouseButtonDown(0)) { 
 		} 
-		var force = 0f;
 		if (Input.GetMouseButton(0) && ballstate == BallState.BallState_AddForce) {
 		}
 		if (Input.GetMouseButtonUp (0) && ballstate == BallState.BallState_AddForce) {
@@ -168,8 +164,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 				|(1 << LayerMask.NameToLayer("DeadZone"))
 				|(1 << LayerMask.NameToLayer("PowerZone"))
 				|(1 << LayerMask.NameToLayer("Crate"));
-		var hasValue = Physics.Raycast (ray,out info, Mathf.Infinity, mask);
-		return hasValue;
+		return Physics.Raycast (ray,out info, Mathf.Infinity, mask);
 	}
 
 	private void CreateHole(RaycastHit info){
@@ -181,9 +176,7 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 			go.transform.parent = MonoSingleton<GameData>.Instance.LevelRoot.transform;
 			// Parents the ball to the struck platform so the ball follows it if it moves.
 			transform.parent = info.transform;
-			Vector3 hitPos = MonoSingleton<GameData>.Instance.HitOnPSRoot.transform.position;
-			hitPos = info.point;
-			MonoSingleton<GameData>.Instance.HitOnPSRoot.transform.position = hitPos;
+			MonoSingleton<GameData>.Instance.HitOnPSRoot.transform.position = info.point;
 			ParticleSystem HitOnPs = MonoSingleton<GameData>.Instance.HitOnPSRoot.GetComponent<ParticleSystem>();
 			// Stopping first restarts the burst even when the previous one is still playing.
 			HitOnPs.Stop();
@@ -359,7 +352,6 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 			return;
 		}
 		transform.rotation = Quaternion.Euler(Vector3.zero);
-		Vector3 originalPos = startBeakTransCache;
 		Vector3 curd = Quaternion.Euler(XRotAngle,0,ZRotAngle) * StartRadiusCache;
 		//为了保证橡皮筋总体长度不变，缩短橡皮筋的长度，缩短
 		curd = (1 - Mathf.Abs(XRotAngle) / 90 * 0.2f) * curd;

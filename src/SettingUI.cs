@@ -49,8 +49,8 @@ public class SettingUI : SettingUIBase
     public void OnBtnBack()
     {
         //当前UI返回主界面
-        Singleton<UIManager>.Instance.CloseGameUI(SettingUI.NAME, null);
-        Singleton<UIManager>.Instance.ShowGameUI("MainUI", new object[0]);
+        Singleton<UIManager>.Instance.CloseGameUI(SettingUI.NAME);
+        Singleton<UIManager>.Instance.ShowGameUI("MainUI");
     }
 
     #region 音效展示

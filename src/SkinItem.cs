@@ -84,8 +84,7 @@ public class SkinItem : MonoBehaviour
     /// </summary>
     public void UpdateSkinState()
     {
-        int state = 0;
-        state = MonoSingleton<PlayerData>.Instance.GetCollectStatus(this.mItemID);
+        int state = MonoSingleton<PlayerData>.Instance.GetCollectStatus(this.mItemID);
         if (state == 0)
         {
             this.mUnlockState = false;

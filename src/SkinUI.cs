@@ -145,8 +145,6 @@ public class SkinUI : SkinUIBase
         base.OnShow(paras);
         UpdateFreeCoinState();
         this.UpdateCoinBuyBtnState();
-        List<SkinData> alldata = new List<SkinData>();
-
         this.OnTogglePlayerChange();
         this.InitChooseModel();
 
@@ -195,8 +193,8 @@ public class SkinUI : SkinUIBase
     /********UI界面消息监听   begin********/
     private void BtnEvnt_Back()
     {
-        Singleton<UIManager>.Instance.CloseGameUI(SkinUI.NAME, null);
-        Singleton<UIManager>.Instance.ShowGameUI("MainUI", new object[0]);
+        Singleton<UIManager>.Instance.CloseGameUI(SkinUI.NAME);
+        Singleton<UIManager>.Instance.ShowGameUI("MainUI");
     }
 
     private void BtnEvnt_FreeCoin()

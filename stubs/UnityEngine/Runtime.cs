@@ -83,7 +83,6 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static string[] names => new[] { "Low", "High" };
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
