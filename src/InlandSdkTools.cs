@@ -158,7 +158,7 @@ public class InlandSdkTools :  MonoBehaviour
          // The native value is read as milliseconds since 1970-01-01. For example, 86400000
          // becomes 1970-01-02 00:00.
          long time= jo.Call<long>("getStandardTime");
-        curdateTime=dtVal2Bcd(time);
+        curdateTime=MillisecondsToDateTime(time);
     }
     public DateTime NowTime
     {
@@ -172,7 +172,7 @@ public class InlandSdkTools :  MonoBehaviour
     /// Gives whole seconds since 1970-01-01 using the DateTime as given, with no time-zone
     /// conversion. A date before 1970 makes the ulong cast fail, and the caught exception leaves 0.
     /// </summary>
-    ulong GetDateTime(DateTime dt)
+    ulong GetSecondsSince1970(DateTime dt)
     {
         ulong key = 0;
         try
@@ -186,7 +186,7 @@ public class InlandSdkTools :  MonoBehaviour
         }
         return key;
     }
-    DateTime dtVal2Bcd(long dtVal)
+    DateTime MillisecondsToDateTime(long dtVal)
     {
         DateTime dt = new DateTime(1970, 1, 1);
         dt= dt.AddMilliseconds(dtVal);

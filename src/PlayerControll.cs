@@ -537,10 +537,9 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 				currentInertialForce = 0f;
 			}
 		}
-		float YRotAngle = 0f;
-		float XRotAngle = 0f;
+		float ZRotAngle = 0f;
 		// Full force bends the band -40°. Wobble adds to the pull.
-		YRotAngle = (force + currentInertialForce)/ MonoSingleton<GameData>.Instance.MaxForce * -40f;
+		float XRotAngle = (force + currentInertialForce)/ MonoSingleton<GameData>.Instance.MaxForce * -40f;
 		if(force > MonoSingleton<GameData>.Instance.ChangeFovForce){
 			// Shake grows from 0 at ChangeFovForce to XShakeMulti at MaxForce.
 			float shakeValue = (force - MonoSingleton<GameData>.Instance.ChangeFovForce)
@@ -548,10 +547,10 @@ public class PlayerControll : MonoSingleton<PlayerControll> {
 					*MonoSingleton<GameData>.Instance.XShakeMulti;
 			float shakeXValue = UnityEngine.Random.Range(-shakeValue,shakeValue);
 			float shakeZValue = UnityEngine.Random.Range(-shakeValue,shakeValue);
-			XRotAngle = shakeZValue;
-			YRotAngle += shakeXValue;
+			ZRotAngle = shakeZValue;
+			XRotAngle += shakeXValue;
 		}
-		ShapeByRot(YRotAngle, XRotAngle);
+		ShapeByRot(XRotAngle, ZRotAngle);
 		
 		// FOV is 60 plus the pull beyond ChangeFovForce. The extra is 1.5× while the power flash
 		// is active.
