@@ -211,12 +211,10 @@ public class CameraControll : MonoSingleton<CameraControll>
         StartGoToChestPos = transform.position;
         StartGoToChestRot = transform.localRotation;
 
-        Quaternion finalRot = Quaternion.Euler(0f, -30f, 0f);
-
         StartRotTime = Time.time;
         EndRotTime = StartRotTime + 1;
 
-        FinalRot = finalRot;
+        FinalRot = Quaternion.Euler(0f, -30f, 0f);
     }
 
     public void SetTargetFov(float fov)
